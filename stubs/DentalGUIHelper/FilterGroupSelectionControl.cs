@@ -40,7 +40,7 @@ namespace DentalGUIHelper
         /// Full paths of the files under baseDir, subfolders included, whose names match a Filter of
         /// a checked group, each path once.
         /// </summary>
-        public List<string> GetSelectedFiles(string baseDir)
+        private List<string> GetSelectedFiles(string baseDir)
         {
             return entries.Where(entry => entry.Box.IsChecked == true)
                 .SelectMany(entry => entry.Group.Filters)
