@@ -16,7 +16,7 @@ namespace NetworkCopying.Tests
             while (!File.Exists(Path.Combine(root.FullName, "src", "NetworkCopying.csproj")))
                 root = root.Parent;
             string[] codeKeys = Directory.GetFiles(Path.Combine(root.FullName, "src"), "*.cs", SearchOption.AllDirectories)
-                .Where(file => !file.EndsWith(".2.cs") && !file.EndsWith(".2.xaml.cs") && !file.Contains($"{Path.DirectorySeparatorChar}obj{Path.DirectorySeparatorChar}"))
+                .Where(file => !file.EndsWith(".2.cs") && !file.EndsWith(".2.xaml.cs"))
                 .SelectMany(file => Regex.Matches(File.ReadAllText(file), @"Translation\[""([^""]+)""\]").Select(match => match.Groups[1].Value))
                 .ToArray();
             Assert.NotEmpty(codeKeys);
