@@ -243,11 +243,12 @@ namespace NetworkCopying
 
  
         /// <summary>
-        /// Exceptions thrown on the worker are not seen by the caller.
+        /// Exceptions thrown on the worker are not seen by the caller; they are reported to the
+        /// user as a failed copy.
         /// </summary>
         private void ComputeCRC(List<string> files, CRCComputationFinished jobDone)
         {
-            Task.Run(() => DoComputeCRC(files, jobDone));
+            Task.Run(() => DoComputeCRC(files, jobDone)).ContinueWith(task => NotifyCopyingFailed(task.Exception.GetBaseException().Message), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>
@@ -269,10 +270,13 @@ namespace NetworkCopying
 
             }
 
-            // An empty checksum file name ends the job here, after the finished state is shown,
-            // and nothing is copied.
+            // An empty checksum file name ends the job here, after the finished state is shown:
+            // nothing is copied, and the failure is reported.
             if (string.IsNullOrEmpty(TempCRCFileName))
+            {
+                NotifyCopyingFailed("");
                 return;
+            }
 
             if (NotifierWindow != null)
             {
@@ -282,6 +286,22 @@ namespace NetworkCopying
 
             StartTransferFiles();
 
+            // The copy has ended, so the temporary checksum file is no longer needed.
+            File.Delete(TempCRCFileName);
+        }
+
+        /// <summary>
+        /// Reports a job that ended without copying, as a failed copy is reported.
+        /// </summary>
+        private void NotifyCopyingFailed(string errorDisruptor)
+        {
+            if (NotifierWindow != null)
+            {
+                NotifierWindow.DeactivateProgressIndicator();
+                NotifierWindow.NofifyUserActionFinished(DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"], errorDisruptor);
+            }
+            else
+                MessageBox.Show(DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"] + System.Environment.NewLine + errorDisruptor, DentalConfig.ConfigBase.Translation["Warning"], MessageBoxButton.OK, MessageBoxImage.Warning);
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace NetworkCopying.Model
 
         /// <summary>
         /// Returns null unless Drive is one letter with an optional colon or colon-backslash. An
-        /// empty or non-matching SubDir gives the drive root, e.g. "D:" gives "D:\".
+        /// empty or non-matching SubDir gives the drive root, e.g. "D" or "D:" gives "D:\".
         /// </summary>
         public string? GetFullPath()
         {
@@ -22,6 +22,12 @@ namespace NetworkCopying.Model
             if (!Regex.IsMatch(Drive, @"^[a-zA-Z]{1}([:](\\)?)?$")) return null;
 
             string theDrive = Drive;
+            // A bare letter gets its colon and backslash, so it names the drive root and not a
+            // relative folder.
+            if (theDrive!.Length == 1)
+            {
+                theDrive = Drive + @":\";
+            }
             // A length of 2 is the "D:" form. Adding the backslash makes Path.Combine produce
             // "D:\Backup" rather than the drive-relative "D:Backup".
             if (theDrive!.Length == 2)
