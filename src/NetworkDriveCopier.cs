@@ -291,7 +291,7 @@ namespace NetworkCopying
         }
 
         /// <summary>
-        /// Reports a job that ended without copying, as a failed copy is reported.
+        /// Reports a job that the worker ended early, as a failed copy is reported.
         /// </summary>
         private void NotifyCopyingFailed(string errorDisruptor)
         {
