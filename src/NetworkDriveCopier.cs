@@ -293,15 +293,15 @@ namespace NetworkCopying
         /// <summary>
         /// Reports a job that the worker ended early, as a failed copy is reported.
         /// </summary>
-        private void NotifyCopyingFailed(string errorDisruptor)
+        private void NotifyCopyingFailed(string errorDescription)
         {
             if (NotifierWindow != null)
             {
                 NotifierWindow.DeactivateProgressIndicator();
-                NotifierWindow.NofifyUserActionFinished(DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"], errorDisruptor);
+                NotifierWindow.NofifyUserActionFinished(DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"], errorDescription);
             }
             else
-                MessageBox.Show(DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"] + System.Environment.NewLine + errorDisruptor, DentalConfig.ConfigBase.Translation["Warning"], MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"] + System.Environment.NewLine + errorDescription, DentalConfig.ConfigBase.Translation["Warning"], MessageBoxButton.OK, MessageBoxImage.Warning);
         }
 
         /// <summary>
@@ -357,11 +357,11 @@ namespace NetworkCopying
             // SourceFiles[i] pairs with DestFiles[i].
             fo.SourceFiles = files2copyIn2out.Keys.ToArray();
             fo.DestFiles = files2copyIn2out.Values.ToArray(); 
-            string errorDisruptor = "";
+            string errorDescription = "";
             bool operationSucceded = false; 
             try
             {
-                operationSucceded = fo.DoOperation(out errorDisruptor);
+                operationSucceded = fo.DoOperation(out errorDescription);
             }
             catch (Exception ex)
             {
@@ -395,11 +395,11 @@ namespace NetworkCopying
             }
             else
             {
-                string notifyMsg = DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"] + System.Environment.NewLine + errorDisruptor; 
+                string notifyMsg = DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"] + System.Environment.NewLine + errorDescription; 
 
                 if (NotifierWindow != null)
                 {
-                    NotifierWindow.NofifyUserActionFinished(DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"], errorDisruptor); 
+                    NotifierWindow.NofifyUserActionFinished(DentalConfig.ConfigBase.Translation["NetworkCopying.CopyingFailed"], errorDescription); 
                 }
                 else
                     MessageBox.Show(notifyMsg, DentalConfig.ConfigBase.Translation["Warning"], MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -44,7 +44,7 @@ namespace NetworkCopying.WinSH
         /// True when the shell returns 0 and nothing was aborted. A non-zero code gives its system
         /// text, or the code itself when the system has none.
         /// </summary>
-        public bool DoOperation(out string errorDisruptor)
+        public bool DoOperation(out string errorDescription)
         {
             SHFILEOPSTRUCT fileOp = new SHFILEOPSTRUCT
             {
@@ -57,7 +57,7 @@ namespace NetworkCopying.WinSH
             };
 
             int code = SHFileOperation(ref fileOp);
-            errorDisruptor = code == 0 ? "" : SHErrorTranslator.GetErrorMessageText(code) ?? code.ToString();
+            errorDescription = code == 0 ? "" : SHErrorTranslator.GetErrorMessageText(code) ?? code.ToString();
             return code == 0 && !fileOp.fAnyOperationsAborted;
         }
     }
