@@ -417,11 +417,10 @@ namespace NetworkCopying
             if (NotifierWindow == null || NotifierWindow.Parent == null)
                 return IntPtr.Zero;
 
-            object mathWinObject = NotifierWindow.Dispatcher.Invoke(() => Window.GetWindow(NotifierWindow));
-            if (!(mathWinObject is Window mathWindow))
+            Window hostWindow = NotifierWindow.Dispatcher.Invoke(() => Window.GetWindow(NotifierWindow));
+            if (hostWindow == null)
                 return IntPtr.Zero; 
-            var lHwd = NotifierWindow.Dispatcher.Invoke(() => new WindowInteropHelper(mathWindow).Handle);
-            return (nint)lHwd;
+            return NotifierWindow.Dispatcher.Invoke(() => new WindowInteropHelper(hostWindow).Handle);
         }
 
     }
