@@ -55,7 +55,7 @@ namespace NetworkCopying
                 // the storage info is built.
                 DirectoryInfo infoDir = new DirectoryInfo(uploadPath);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             { 
                 throw; 
             }
@@ -116,7 +116,7 @@ namespace NetworkCopying
             {
                 return Path.GetFileNameWithoutExtension(Path.GetDirectoryName(filePath)); // название папки с файлами
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -162,7 +162,7 @@ namespace NetworkCopying
                             files2Transfer.Clear();
                             files2Transfer.Add(zipFilePath);
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                         }
                     }
@@ -235,7 +235,7 @@ namespace NetworkCopying
 
                 copier.TransterFiles(destFolderOnNetwork,new WindowInteropHelper(progressWnd).Handle);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw; 
             }

@@ -18,7 +18,7 @@ namespace NetworkCopying.View
             InitializeComponent();
             VisualTreeConfigurator.Walk(this);
             // The title set in XAML is the lookup key for the translated title.
-            Title = ConfigBase.Translation[Title as string];
+            Title = ConfigBase.Translation[Title];
         }
     }
 }

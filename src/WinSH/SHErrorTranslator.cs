@@ -28,7 +28,6 @@ namespace NetworkCopying.WinSH
 
             if (size == 0)
             {
-                var err = Marshal.GetLastWin32Error();
                 return null; 
             }
             String message = Marshal.PtrToStringAnsi(pMessage);
