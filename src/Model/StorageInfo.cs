@@ -19,7 +19,7 @@ namespace NetworkCopying.Model
             if (string.IsNullOrEmpty(Drive))
                 return null;
 
-            if (!Regex.IsMatch(Drive, @"^[a-zA-Z]{1}([:](\\)?)?$")) return null;
+            if (!Regex.IsMatch(Drive, FileUtils.ValidationExprDrive)) return null;
 
             string theDrive = Drive;
             // A bare letter gets its colon and backslash, so it names the drive root and not a
@@ -35,7 +35,7 @@ namespace NetworkCopying.Model
                 theDrive = Drive + @"\";
             }
 
-            if (!string.IsNullOrEmpty(SubDir) && Regex.IsMatch(SubDir, @"^((\.){1,2})?(([^\/\\:*?""<>|]+))*(\\([^\/\\:*?""<>|]+))*\\?$"))
+            if (!string.IsNullOrEmpty(SubDir) && Regex.IsMatch(SubDir, FileUtils.ValidationExprRelativePath))
             {
                 return Path.Combine(theDrive, SubDir);
             }
