@@ -341,12 +341,12 @@ namespace NetworkCopying
             destFile = System.IO.Path.Combine(dirDest, System.IO.Path.GetFileName(CRCFileName));
             files2copyIn2out.Add(TempCRCFileName, destFile);
 
-            foreach (string fileFulName in Files2Transfer)
+            foreach (string fileFullName in Files2Transfer)
             {
-                 destFile = System.IO.Path.Combine(dirDest, System.IO.Path.GetFileName(fileFulName));
+                 destFile = System.IO.Path.Combine(dirDest, System.IO.Path.GetFileName(fileFullName));
                  // Add throws on a repeated source. GetFiles2Copy already removed duplicates
                  // ignoring case.
-                 files2copyIn2out.Add(fileFulName, destFile);
+                 files2copyIn2out.Add(fileFullName, destFile);
             }
 
 
