@@ -62,8 +62,7 @@ namespace NetworkCopying
 
             var drive = Path.GetPathRoot(uploadPath);
             var rest = uploadPath.Substring(drive.Length);
-            var storageInfo = new StorageInfo { Drive = drive, SubDir = rest };
-            StorageInfo = storageInfo;
+            StorageInfo = new StorageInfo { Drive = drive, SubDir = rest };
             NotifierWindow = notifierWindow;
         }
         delegate void CRCComputationFinished();
